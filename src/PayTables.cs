@@ -22,9 +22,9 @@ public class PayTables
     private PayTables()
     {
         m_PayTables[1] = CreatePayTable(new int[] { 2, 2, 3, 3, 5, 5, 10, 10, 15, 20 }, new int[] { 5, 5, 10, 10, 15, 20, 25, 30, 50, 75 },
-            new int[] { 10, 15, 25, 30, 50, 60, 100, 125, 200, 500 }, new int[] { 0, 0, 50, 250, 1000 }, new int[] { 0, 0, 0, 10, 15, 20 });
+            new int[] { 10, 15, 25, 30, 50, 60, 100, 125, 200, 500 }, new int[] { 0, 0, 50, 250, 1000 }, new int[] { 0, 0, 0, 5, 8, 10 });
         m_PayTables[2] = CreatePayTable(new int[] { 3, 3, 4, 4, 6, 8, 10, 12, 20, 25 }, new int[] { 6, 8, 10, 12, 20, 25, 30, 40, 60, 100 },
-            new int[] { 15, 20, 30, 40, 60, 75, 120, 150, 250, 750 }, new int[] { 0, 0, 100, 500, 2000 }, new int[] { 0, 0, 0, 8, 12, 20 });
+            new int[] { 15, 20, 30, 40, 60, 75, 120, 150, 250, 750 }, new int[] { 0, 0, 100, 500, 2000 }, new int[] { 0, 0, 0, 6, 8, 12 });
     }
 
     public static PayTables Instance
