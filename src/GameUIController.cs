@@ -281,12 +281,12 @@ public class GameUIController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The labels are written with "N0" separators, so a value of 1,000 or more only parses if
-    /// int.Parse accepts that culture's group separator.
+    /// The labels are written with "N0" separators, so the bet is read with that culture's group
+    /// separator.
     /// </summary>
     private int GetCurrentBet()
     {
-        return int.Parse(bottomBar1.Find("TextBet (1)").GetComponent<Text>().text);        
+        return int.Parse(bottomBar1.Find("TextBet (1)").GetComponent<Text>().text, System.Globalization.NumberStyles.AllowThousands);        
     }
 
     private int GetCurrentLines()

@@ -23,8 +23,8 @@ public class LevelUpPopUp : MonoBehaviour
         top.Find("TextVal").GetComponentInChildren<Text>().text = "" + GameDataUtil.GetLv();
         var bets = LevelUpData.Instance.GetAllBetsByLv(lv);
         Text txt1 = center.Find("TextBet").GetComponent<Text>();
-        // Index lv is used on the bet list, so that list must hold more than lv entries.
-        txt1.text = txt1.text.Replace("{0}", "" + bets[lv]);
+        // The highest bet the new level allows is the list's last entry.
+        txt1.text = txt1.text.Replace("{0}", "" + bets[bets.Count - 1]);
         Text txt2 = center.Find("TextCoin").GetComponent<Text>();
         txt2.text = txt2.text.Replace("{0}", "" + LevelUpData.Instance.GetCountTimeRewards(lv));
 
