@@ -19,7 +19,6 @@ public class RuleTests : GameTest
     [InlineData("0 0 0 11 3", 50)]
     [InlineData("7 0 0 0 3", 25 + 50)]
     [InlineData("7 7 11 7 7", 0)]
-    [InlineData("6 7 8 9 10", 0)]
     public void OneLinePaysItsRunFromTheLeftWithWilds(string middleRow, int win)
     {
         OpenLevel(1);

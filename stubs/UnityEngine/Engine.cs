@@ -40,11 +40,10 @@ namespace UnityEngine
         /// </summary>
         public static void Reset(string dataPath)
         {
-            foreach (GameObject go in s_Objects)
+            foreach (GameObject go in s_Objects.ToArray())
             {
                 Kill(go);
             }
-            s_Objects.Clear();
             s_Resources.Clear();
             s_Scenes.Clear();
             s_Coroutines.Clear();
