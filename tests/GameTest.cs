@@ -15,9 +15,9 @@ using Xunit;
 /// <summary>
 /// Each test starts over: engine, tweens, the game's shared state, the player's data (in a folder
 /// of the tests' own), seeded Random; then it loads example's scenes and drives them by frames and
-/// taps. The console is kept in log.
+/// taps. The console is kept in log. A test fails when a script threw during it.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     static readonly string DataPath = Path.Combine(Path.GetTempPath(), "slotgame-tests-" + Environment.ProcessId);
 
@@ -35,6 +35,11 @@ public abstract class GameTest
         FileAdsController.medias = FileAdsController.camp = "none";
         UnityEngine.Random.InitState(7);
         Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.exceptions);
     }
 
     protected static void SetStatic(Type type, string field, object value)

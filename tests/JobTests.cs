@@ -46,7 +46,6 @@ public class JobTests : GameTest
     public void SdksStartAndAttributionSendsTheInstallEventOnce()
     {
         Boot();
-        Assert.Contains("FacebookInit:: OnInitComplete", log.ToString());
         AdColonyAds ads = UnityEngine.Object.FindObjectOfType<AdColonyAds>();
         ads.DisplayAds();
         Assert.DoesNotContain("AdColony: ShowAd", log.ToString());
@@ -55,6 +54,7 @@ public class JobTests : GameTest
 
         FoobarCounter counter = UnityEngine.Object.FindObjectOfType<FoobarCounter>();
         RunUntil(() => counter.userInfo != null, 1);
+        Assert.Contains("FacebookInit:: OnInitComplete", log.ToString());
         Assert.False(PlayerPrefs.HasKey("trackInstall"));
         for (int i = 0; i < 2; i++)
         {

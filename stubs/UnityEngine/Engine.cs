@@ -26,8 +26,8 @@ namespace UnityEngine
         private static int s_PendingScene = -1;
         private static AsyncOperation s_PendingLoad;
 
-        public static double time { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static double time { get; private set; }
+        internal static int frameCount { get; private set; }
         public static string sceneName { get; private set; }
         public static IReadOnlyList<GameObject> sceneObjects => s_Objects;
         /// <summary>
