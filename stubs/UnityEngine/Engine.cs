@@ -91,7 +91,7 @@ namespace UnityEngine
         /// <summary>
         /// Runs the action on the main thread at the start of the next frame.
         /// </summary>
-        public static void Post(Action action)
+        internal static void Post(Action action)
         {
             s_MainThread.Enqueue(action);
         }
