@@ -99,8 +99,6 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
 
-        public bool activeSelf => m_ActiveSelf;
-
         public bool activeInHierarchy => m_ActiveSelf && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
