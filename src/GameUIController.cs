@@ -244,8 +244,8 @@ public class GameUIController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rebuilds the bet bar for the current slot level and player level; it resets to the first bet
-    /// and all lines but leaves _betIdx unchanged.
+    /// Rebuilds the bet bar for the current slot level and player level; it resets to the first bet,
+    /// _betIdx included, and all lines.
     /// </summary>
     public void InitBottom1()
     {
@@ -256,6 +256,7 @@ public class GameUIController : MonoBehaviour {
 
 
         _bets = LevelUpData.Instance.GetAllBetsByLv(GameDataUtil.GetLv());
+        _betIdx = 0;
         SetTextVal(bottomBar1.Find("TextBet (1)"), _bets[0]);
         SetTextVal(bottomBar2.Find("TextBet (1)"), _bets[0]);
 

@@ -177,6 +177,7 @@ public class JobTests : GameTest
         PlayerPrefs.SetInt("level", 5);
         PlayerPrefs.SetInt("XP", GameDataUtil.GetMaxXPByLevel(5) - 10);
         OpenLevel(1);
+        Tap("ButtonBet+");
         SpinWith("1 2 3 4 5|6 7 8 9 10|6 8 9 10 1");
         Assert.Equal(6, GameDataUtil.GetLv());
         Run(2);
@@ -186,6 +187,10 @@ public class JobTests : GameTest
         Tap("Continue");
         Run(1);
         Assert.Null(Find<LevelUpPopUp>("LevelUpPopUp(Clone)"));
+        Assert.Equal("1", Text("BottomBar1/TextBet (1)"));
+        Tap("ButtonBet+");
+        Assert.Equal("2", Text("BottomBar1/TextBet (1)"));
+        Tap("ButtonBet-");
         Tap("ButtonBet-");
         Assert.Equal("20", Text("BottomBar1/TextBet (1)"));
     }
