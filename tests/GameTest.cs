@@ -98,6 +98,21 @@ public abstract class GameTest : IDisposable
         Assert.NotNull(counter.firebaseToken);
     }
 
+    /// <summary>
+    /// Frames with real time between them until NetPoint's request has answered, well inside the
+    /// start screen's wait; true when it reached the internet.
+    /// </summary>
+    protected static bool WaitForNetPoint()
+    {
+        for (int i = 0; i < 120 && NetPoint.status == NetworkStatus.NotIdentified; i++)
+        {
+            Engine.RunFrames(1);
+            Thread.Sleep(100);
+        }
+        Assert.NotEqual(NetworkStatus.NotIdentified, NetPoint.status);
+        return NetPoint.status == NetworkStatus.Available;
+    }
+
     protected static void Home()
     {
         Boot();

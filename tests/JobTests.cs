@@ -15,27 +15,25 @@ public class JobTests : GameTest
     {
         Boot();
         Assert.True(Chartboost.hasInterstitial(CBLocation.Default));
-        Run(4);
+        string inet = WaitForNetPoint() ? "ok" : "no";
+        Run(2);
         Assert.Equal("Start", Engine.sceneName);
-        RunUntil(() => Engine.sceneName == "HomePage", 1.5f);
+        RunUntil(() => Engine.sceneName == "HomePage", 4);
         Assert.False(Chartboost.hasInterstitial(CBLocation.Default));
-        Assert.Contains("getDataProbleb [inet, no]", log.ToString());
+        Assert.Contains("getDataProbleb [inet, " + inet + "]", log.ToString());
     }
 
     [Fact]
-    public void StartScreenWithUi1OffersTheNoInternetPanel()
+    public void StartScreenWithUi1OffersTheServerOrNoInternetPanel()
     {
         Boot();
         UnityEngine.Object.FindObjectOfType<FoobarCounter>().dataSender._ui = 1;
-        for (int i = 0; i < 240 && NetPoint.status == NetworkStatus.NotIdentified; i++)
-        {
-            Engine.RunFrames(1);
-            System.Threading.Thread.Sleep(50);
-        }
-        Assert.Equal(NetworkStatus.NotAvailable, NetPoint.status);
-        RunUntil(() => GameObject.Find("NoInternetPanel"), 6);
+        Beninners beninners = UnityEngine.Object.FindObjectOfType<Beninners>();
+        bool online = WaitForNetPoint();
+        GameObject other = online ? beninners.inet : beninners.sserver;
+        RunUntil(() => GameObject.Find(online ? "ServerPanel" : "NoInternetPanel"), 6);
         Run(1);
-        Assert.Null(GameObject.Find("Canvas/ServerPanel"));
+        Assert.True(other == null);
         Assert.Equal("Start", Engine.sceneName);
         Tap("PlayNext");
         Engine.RunFrames(1);
