@@ -82,34 +82,36 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Scene 0, until Firebase's token, handed on in the background, has reached FoobarCounter:
-    /// frames with real time between them for that.
+    /// Frames with real time between them, until what is handed over in the background is done.
+    /// </summary>
+    protected static void RunUntilHandedOver(Func<bool> done, int sleep)
+    {
+        for (int i = 0; i < 120 && !done(); i++)
+        {
+            Engine.RunFrames(1);
+            Thread.Sleep(sleep);
+        }
+        Assert.True(done(), "timed out");
+    }
+
+    /// <summary>
+    /// Scene 0, until Firebase's token, handed on in the background, has reached FoobarCounter.
     /// </summary>
     protected static void Boot()
     {
         SceneManager.LoadScene(0);
         Engine.RunFrames(1);
         FoobarCounter counter = UnityEngine.Object.FindObjectOfType<FoobarCounter>();
-        for (int i = 0; i < 180 && counter.firebaseToken == null; i++)
-        {
-            Engine.RunFrames(1);
-            Thread.Sleep(i < 20 ? 1 : 30);
-        }
-        Assert.NotNull(counter.firebaseToken);
+        RunUntilHandedOver(() => counter.firebaseToken != null, 30);
     }
 
     /// <summary>
-    /// Frames with real time between them until NetPoint's request has answered, well inside the
-    /// start screen's wait; true when it reached the internet.
+    /// Until NetPoint's request has answered, well inside the start screen's wait; true when it
+    /// reached the internet.
     /// </summary>
     protected static bool WaitForNetPoint()
     {
-        for (int i = 0; i < 120 && NetPoint.status == NetworkStatus.NotIdentified; i++)
-        {
-            Engine.RunFrames(1);
-            Thread.Sleep(100);
-        }
-        Assert.NotEqual(NetworkStatus.NotIdentified, NetPoint.status);
+        RunUntilHandedOver(() => NetPoint.status != NetworkStatus.NotIdentified, 100);
         return NetPoint.status == NetworkStatus.Available;
     }
 

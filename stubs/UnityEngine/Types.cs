@@ -249,16 +249,12 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
