@@ -41,6 +41,8 @@ public class AdColonyAds : MonoBehaviour
     {
 		if (_ad != null) {
 			AdColony.Ads.ShowAd(_ad);
+			// A shown ad is used up, so the next call requests a new one.
+			_ad = null;
 		} else {
 			AdColony.Ads.RequestInterstitialAd(zone1, null);
 		}

@@ -246,7 +246,7 @@ public class Row3Game : BaseGame
         _runTime++;
         if (GameDataUtil.GetLv() >= 10 && _runTime % 5 == 0)
         {
-            int random = UnityEngine.Random.Range(0, GameUtil.Instance.row3DefaultLine.Count - 1);
+            int random = UnityEngine.Random.Range(0, GameUtil.Instance.row3DefaultLine.Count);
             List<Vector3> defaultLine = GameUtil.Instance.row3DefaultLine[random];
 
             // Half the time x and z swap in each column, flipping it vertically. The swap writes

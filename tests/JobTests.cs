@@ -49,6 +49,9 @@ public class JobTests : GameTest
         Assert.DoesNotContain("AdColony: ShowAd", log.ToString());
         ads.DisplayAds();
         Assert.Contains("AdColony: ShowAd YOUR_ADCOLONY_ZONE_ID_1", log.ToString());
+        ads.DisplayAds();
+        Assert.Single(Regex.Matches(log.ToString(), "AdColony: ShowAd"));
+        Assert.Equal(2, Regex.Matches(log.ToString(), "AdColony: RequestInterstitialAd").Count);
 
         FoobarCounter counter = UnityEngine.Object.FindObjectOfType<FoobarCounter>();
         RunUntil(() => counter.userInfo != null, 1);
