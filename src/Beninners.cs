@@ -50,13 +50,13 @@ public class Beninners : MonoBehaviour
                 Destroy(sserver.gameObject);
             }
         } else if (!t.dataSender._init){
-            PLayAds();
+            PlayAds();
         }
     }
-    public void PLayAds()
+    public void PlayAds()
     {
         FileAdsController a = FindObjectOfType<FileAdsController>();
-        a.SHowAds();
+        a.ShowAds();
         // Ads are triggered before scene 1 loads.
         SceneManager.LoadScene(1);
     }

@@ -60,7 +60,7 @@ public class DatabaseStorer : MonoBehaviour {
         }
     }
 
-    public static bool HasKay(string key)
+    public static bool HasKey(string key)
     {
         Init();
         return json.HasField(key);

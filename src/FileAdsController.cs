@@ -83,7 +83,7 @@ public class FileAdsController : MonoBehaviour {
     /// <summary>
     /// With nothing cached, this requests an ad so a later call can show it.
     /// </summary>
-    public void SHowAds()
+    public void ShowAds()
     {
         if (ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default))
             ChartboostSDK.Chartboost.showInterstitial(ChartboostSDK.CBLocation.Default);

@@ -104,7 +104,7 @@ public class GameUIController : MonoBehaviour {
         // stored state for lines.
         if(line<1){line = _payTableVal.lineNum;}
         
-        UpdateButtom1(GetCurrentBet(), line);
+        UpdateBottom1(GetCurrentBet(), line);
         baseGame.StopLinesAnim();
         baseGame.ShowLine(line);
     }
@@ -114,7 +114,7 @@ public class GameUIController : MonoBehaviour {
         int line = GetCurrentLines()+1;
         if(line>_payTableVal.lineNum){line = 1;}
         
-        UpdateButtom1(GetCurrentBet(), line);
+        UpdateBottom1(GetCurrentBet(), line);
         baseGame.StopLinesAnim();
         baseGame.ShowLine(line);
     }
@@ -128,7 +128,7 @@ public class GameUIController : MonoBehaviour {
         AudioManager.Instance.PlaySoundEffect("BottomButton");
         _betIdx--;
         if (_betIdx < 0) { _betIdx = _bets.Count - 1; }
-        UpdateButtom1(_bets[_betIdx], GetCurrentLines());
+        UpdateBottom1(_bets[_betIdx], GetCurrentLines());
     }
 
     private void OnClickAddBet()
@@ -136,7 +136,7 @@ public class GameUIController : MonoBehaviour {
         AudioManager.Instance.PlaySoundEffect("BottomButton");
         _betIdx++;
         if (_betIdx >= _bets.Count) { _betIdx = 0; }
-        UpdateButtom1(_bets[_betIdx], GetCurrentLines());
+        UpdateBottom1(_bets[_betIdx], GetCurrentLines());
     }
 
     private void OnClickPayTables(){
@@ -155,7 +155,7 @@ public class GameUIController : MonoBehaviour {
     private void OnClickMaxLines()
     {
         _betIdx = _bets.Count-1;
-        UpdateButtom1(_bets[_betIdx], _payTableVal.lineNum);
+        UpdateBottom1(_bets[_betIdx], _payTableVal.lineNum);
         OnClickSpin();
     }
 
@@ -205,7 +205,7 @@ public class GameUIController : MonoBehaviour {
         {
             AudioManager.Instance.PlaySoundEffect("Click");
             Loading.LoadLevel("HomePage");
-            FindObjectOfType<FileAdsController>().SHowAds();
+            FindObjectOfType<FileAdsController>().ShowAds();
         });
 
         btnMusic.onValueChanged.AddListener((bool flag) =>
@@ -270,7 +270,7 @@ public class GameUIController : MonoBehaviour {
         
     }
     
-    private void UpdateButtom1(int bet, int line)
+    private void UpdateBottom1(int bet, int line)
     {
         SetTextVal(bottomBar1.Find("TextLines (1)"), line);
         SetTextVal(bottomBar2.Find("TextLines (1)"), line);

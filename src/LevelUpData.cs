@@ -4,7 +4,7 @@ using UnityEngine;
 public class LevelUpData
 {
     private List<int> m_Bets = new List<int>() { 2, 5, 10, 15, 20, 20, 25, 25, 50, 50, 50, 50, 50, 50, 100, 100, 100, 100, 100, 150, 150, 150, 150, 150, 200, 200, 200, 200, 200, 250, 250, 250, 250, 250, 300, 300, 300, 300, 300, 500, 500, 500, 500, 500, 500, 500, 500, 500, 500, 1000 };
-    private static LevelUpData m_Instnace;
+    private static LevelUpData m_Instance;
 
     private LevelUpData()
     {
@@ -14,12 +14,12 @@ public class LevelUpData
     {
         get
         {
-            if (m_Instnace == null)
+            if (m_Instance == null)
             {
-                m_Instnace = new LevelUpData();
+                m_Instance = new LevelUpData();
             }
 
-            return m_Instnace;
+            return m_Instance;
         }
     }
 

@@ -91,13 +91,13 @@ public class RuleTests : GameTest
     public void DatabaseStorerSavesDefaultsDeletesAndReadsItsFileAgain()
     {
         Assert.Equal("none", DatabaseStorer.Load("absent", "none"));
-        Assert.True(DatabaseStorer.HasKay("absent"));
+        Assert.True(DatabaseStorer.HasKey("absent"));
         DatabaseStorer.DeleteKey("absent");
-        Assert.False(DatabaseStorer.HasKay("absent"));
+        Assert.False(DatabaseStorer.HasKey("absent"));
         DatabaseStorer.Save("kept", "yes");
         SetStatic(typeof(DatabaseStorer), "isInit", false);
         Assert.Equal("yes", DatabaseStorer.Load("kept"));
-        Assert.False(DatabaseStorer.HasKay("absent"));
+        Assert.False(DatabaseStorer.HasKey("absent"));
     }
 
     [Fact]
