@@ -30,10 +30,10 @@ public class AlertPopUp : MonoBehaviour
     {
         // The mask's designed alpha is kept so it can fade from zero back up to it.
         var maskColor = mask.color;
-        var tempMaskColor = maskColor.a;
+        var alpha = maskColor.a;
         maskColor.a = 0;
         mask.color = maskColor;
-        mask.DOFade(tempMaskColor, 0.3f);
+        mask.DOFade(alpha, 0.3f);
 
         container.localScale = Vector3.zero;
 

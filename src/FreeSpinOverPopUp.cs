@@ -28,11 +28,11 @@ public class FreeSpinOverPopUp : MonoBehaviour
         AudioManager.Instance.PlaySoundEffect("FreeSpinPop");
 
         var maskColor = mask.color;
-        var tempMaskColor = maskColor.a;
+        var alpha = maskColor.a;
         maskColor.a = 0;
         mask.color = maskColor;
 
-        mask.DOFade(tempMaskColor, 0.3f);
+        mask.DOFade(alpha, 0.3f);
 
         container.localScale = Vector3.zero;
         // The text and button start at zero scale so they can pop in after the panel.

@@ -30,11 +30,11 @@ public class FreeSpinPopUp : MonoBehaviour
         txtFreeSpin.text = $"{GameUtil.Instance.freeSpin}";
 
         var maskColor = mask.color;
-        var tempMaskColor = maskColor.a;
+        var alpha = maskColor.a;
         maskColor.a = 0;
         mask.color = maskColor;
 
-        mask.DOFade(tempMaskColor, 0.3f);
+        mask.DOFade(alpha, 0.3f);
 
         container.localScale = Vector3.zero;
         txtFreeSpin.transform.localScale = Vector3.zero;

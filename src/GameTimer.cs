@@ -17,7 +17,7 @@ public class GameTimer
     }
     private long _currentTime;
     private long _tempTime;
-    private long _cha;
+    private long _elapsed;
 
     public event Action OverCallBack;
 
@@ -39,13 +39,13 @@ public class GameTimer
     public void Update()
     {
         _tempTime = System.DateTime.Now.Ticks;
-        _cha = _tempTime - _currentTime;
+        _elapsed = _tempTime - _currentTime;
 
         // Only forward clock movement is subtracted, so setting the system clock back never adds
         // time.
-        if (_cha > 0)
+        if (_elapsed > 0)
         {
-            _duration -= _cha;
+            _duration -= _elapsed;
             _currentTime = _tempTime;
         }
 

@@ -68,19 +68,19 @@ public class HomePageUIController : MonoBehaviour
     private void UpdateLevelShow()
     {
         SetTextVal(topBar.Find("LvProbar/TextLv"), "" + GameDataUtil.GetLv());
-        int num = GameDataUtil.GetXP();
-        int num2 = GameDataUtil.GetLv();
-        int num3 = GameDataUtil.GetMaxXPByLevel(num2);
-        if (num > num3)
+        int exp = GameDataUtil.GetXP();
+        int lv = GameDataUtil.GetLv();
+        int maxExp = GameDataUtil.GetMaxXPByLevel(lv);
+        if (exp > maxExp)
         {
-            num = num3;
+            exp = maxExp;
         }
         // Bar shows progress within the current level, e.g. XP 150, previous cap 100, cap 300
         // gives (150-100)/(300-100) = 0.25.
-        int num4 = ((num2 <= 1) ? 0 : GameDataUtil.GetMaxXPByLevel(num2 - 1));
-        num -= num4;
-        num3 -= num4;
-        float fillAmount = (float)num / (float)num3;
+        int lastMax = ((lv <= 1) ? 0 : GameDataUtil.GetMaxXPByLevel(lv - 1));
+        exp -= lastMax;
+        maxExp -= lastMax;
+        float fillAmount = (float)exp / (float)maxExp;
         topBar.Find("LvProbar").GetComponent<Image>().DOFillAmount(fillAmount, 0.15f);
     }
 }

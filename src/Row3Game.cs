@@ -13,7 +13,7 @@ public class Row3Game : BaseGame
 {
     List<Lines> _lines = new List<Lines>();
     int _showLineIndex;
-    bool _flag;
+    bool _showCells;
 
     protected virtual void Awake()
     {
@@ -91,33 +91,33 @@ public class Row3Game : BaseGame
     protected virtual void CheckScatter(PayTables.PayTableVal payVal)
     {
         List<Vector2> result = new List<Vector2>();
-        for (int row = 0; row < 5; row++)
+        for (int col = 0; col < 5; col++)
         {
-            for (int col = 0; col < 3; col++)
+            for (int row = 0; row < 3; row++)
             {
-                if (_result[row].resultArray[col] == 11)
+                if (_result[col].resultArray[row] == 11)
                 {
-                    result.Add(new Vector2(row, col));
+                    result.Add(new Vector2(col, row));
                 }
             }
         }
-        int cont = result.Count;
-        if (cont >= 3)
+        int count = result.Count;
+        if (count >= 3)
         {
             int spins = 0;
-            if (cont >= 5)
+            if (count >= 5)
             {
                 spins = payVal.freeSpins[5];
             }
-            else if (cont == 4)
+            else if (count == 4)
             {
                 spins = payVal.freeSpins[4];
             }
-            else if (cont == 3)
+            else if (count == 3)
             {
                 spins = payVal.freeSpins[3];
             }
-            if (cont > 0)
+            if (count > 0)
             {
                 Lines lw = new Lines();
                 lw.lineIndex = -1;
@@ -322,7 +322,7 @@ public class Row3Game : BaseGame
             }
         }
         _showLineIndex = 0;
-        _flag = false;
+        _showCells = false;
         if (_lines.Count == 1 && _lines[0].scatters != null)
         {
             StartCoroutine(ShowRewardsOneLine(0));
@@ -352,9 +352,9 @@ public class Row3Game : BaseGame
         }
     }
     /// <summary>
-    /// Each payline takes two calls, switched by _flag. The first blinks the line with four 0.5 s
-    /// fades (2 s in all) and re-enters from the tween callback. The second lights the winning
-    /// cells, moves on and re-enters after 2 s. After the last entry it wraps to the first.
+    /// Each payline takes two calls, switched by _showCells. The first blinks the line with four
+    /// 0.5 s fades (2 s in all) and re-enters from the tween callback. The second lights the
+    /// winning cells, moves on and re-enters after 2 s. After the last entry it wraps to the first.
     /// </summary>
     IEnumerator ShowRewardsOneLine(float delay)
     {
@@ -372,7 +372,7 @@ public class Row3Game : BaseGame
         Lines lw = _lines[_showLineIndex];
         if (lw.lineIndex > -1)
         {
-            if (_flag)
+            if (_showCells)
             {
                 List<int> rankIndex = GameUtil.Instance.row3linesPoints[lw.lineIndex];
                 for (int i = 0; i < lw.count; i++)
@@ -382,7 +382,7 @@ public class Row3Game : BaseGame
                     r.enabled = true;
                 }
                 _showLineIndex++;
-                _flag = false;
+                _showCells = false;
                 StartCoroutine(ShowRewardsOneLine(2f));
             }
             else
@@ -402,7 +402,7 @@ public class Row3Game : BaseGame
                     lineRenderer.enabled = false;
                     StartCoroutine(ShowRewardsOneLine(0));
                 });
-                _flag = true;
+                _showCells = true;
             }
         }
         else
@@ -417,7 +417,7 @@ public class Row3Game : BaseGame
                 rectContainer.Find(x + "-" + y).GetComponent<UILineRenderer>().enabled = true;
             }
             _showLineIndex++;
-            _flag = false;
+            _showCells = false;
             if (GameUtil.Instance.isFreeSpin)
             {
                 StartCoroutine(AutoSpin(2f));
