@@ -59,7 +59,7 @@ public class BaseGame : MonoBehaviour
 
             if (!GameUtil.Instance.isFreeSpin)
             {
-                var xp = PlayerPrefs.GetInt("XP", 0);
+                var xp = PlayerPrefs.GetInt("XP", GameDataUtil.DEFAULT_XP);
                 // XP grows by lines times bet. For example, 20 lines at bet 5 adds 100. Free spins
                 // award no XP.
                 xp += GameUtil.Instance.selectedLine * GameUtil.Instance.selectedBet;
@@ -127,7 +127,7 @@ public class BaseGame : MonoBehaviour
             GameUtil.Instance.isFreeSpin = false;
             // The balance defaults to 5000 when nothing is stored. The cost is lines times bet, so
             // 20 × 5 takes 100 coins.
-            var coin = PlayerPrefs.GetInt("coin", 5000) - GameUtil.Instance.selectedLine * GameUtil.Instance.selectedBet;
+            var coin = PlayerPrefs.GetInt("coin", GameDataUtil.DEFAULT_COIN) - GameUtil.Instance.selectedLine * GameUtil.Instance.selectedBet;
             PlayerPrefs.SetInt("coin", coin);
             PlayerPrefs.Save();
             onUpdateCoin?.Invoke();
@@ -215,7 +215,7 @@ public class BaseGame : MonoBehaviour
     public virtual void ShowLine(int count)
     {
         // Sibling 2 draws the lines above lower-index siblings. StartScroll puts them back at 1.
-        linesContainer.SetSiblingIndex((2));
+        linesContainer.SetSiblingIndex(2);
         for (var i = 0; i < linesContainer.childCount; i++)
         {
             // Enables the first count lines. A count of childCount or more shows all of them, and

@@ -137,13 +137,13 @@ public class Column : MonoBehaviour
 
     private void UpScroll()     // 向上滚动方法
     {
-        foreach (var te in transform)
+        foreach (Transform child in transform)
         {
-            var rect = te as RectTransform;
+            var rect = child as RectTransform;
 
             // Stops once a result icon has risen past row − 0.25 icon heights, then snaps every
             // icon into place.
-            if (_stopFlag && ((Transform)te).name == "1" && rect.anchoredPosition.y > GameUtil.Instance.iconSize * (GameUtil.Instance.row - 0.25f))
+            if (_stopFlag && child.name == "1" && rect.anchoredPosition.y > GameUtil.Instance.iconSize * (GameUtil.Instance.row - 0.25f))
             {
                 _running = false;
                 ModifyPos(true);
@@ -163,14 +163,14 @@ public class Column : MonoBehaviour
                         // never empties and the codes repeat in order.
                         code = _result.Last.Value;
                         _result.RemoveLast();
-                        ((Transform)te).name = "1";
+                        child.name = "1";
                         _result.AddFirst(code);
                     }
                     else
                     {
                         code = GetRandomIcon();
                     }
-                    var img = ((Transform)te).GetComponent<Image>();
+                    var img = child.GetComponent<Image>();
                     img.material = mat;
                     img.sprite = icons[code];
                     img.SetNativeSize();
@@ -182,11 +182,11 @@ public class Column : MonoBehaviour
 
     private void DownScroll()   // 向下滚动方法
     {
-        foreach (var te in transform)
+        foreach (Transform child in transform)
         {
-            var rect = te as RectTransform;
+            var rect = child as RectTransform;
 
-            if (_stopFlag && ((Transform)te).name == "1" && rect.anchoredPosition.y < GameUtil.Instance.iconSize * 0.25f)
+            if (_stopFlag && child.name == "1" && rect.anchoredPosition.y < GameUtil.Instance.iconSize * 0.25f)
             {
                 _running = false;
                 ModifyPos(false);
@@ -205,7 +205,7 @@ public class Column : MonoBehaviour
                     {
                         code = _result.First.Value;
                         _result.RemoveFirst();
-                        ((Transform)te).name = "1";
+                        child.name = "1";
                         _result.AddLast(code);
                     }
                     else
@@ -213,7 +213,7 @@ public class Column : MonoBehaviour
                         code = GetRandomIcon();
                     }
 
-                    var img = ((Transform)te).GetComponent<Image>();
+                    var img = child.GetComponent<Image>();
                     img.material = mat;
                     img.sprite = icons[code];
                     img.SetNativeSize();

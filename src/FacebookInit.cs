@@ -6,7 +6,7 @@ public class FacebookInit : MonoBehaviour
     private void Start()
     {
         // Starts Facebook SDK initialisation; completion is only logged.
-        FB.Init(new InitDelegate(this.OnInitComplete), null, null);
+        FB.Init(OnInitComplete, null, null);
     }
 
     private void OnInitComplete()

@@ -32,13 +32,13 @@ public class FirebaseInit : MonoBehaviour
     /// </summary>
     public void OnTokenReceived(object sender, TokenReceivedEventArgs token)
     {
-        UnityEngine.Debug.Log("Received Registration Token: " + token.Token);
-        FoobarCounter counter = GameObject.FindObjectOfType<FoobarCounter>();
+        Debug.Log("Received Registration Token: " + token.Token);
+        FoobarCounter counter = FindObjectOfType<FoobarCounter>();
         counter.SetFirebaseToken(token.Token);
     }
 
     public void OnMessageReceived(object sender, MessageReceivedEventArgs e)
     {
-        UnityEngine.Debug.Log("Received a new message from: " + e.Message.From);
+        Debug.Log("Received a new message from: " + e.Message.From);
     }
 }

@@ -22,8 +22,7 @@ public class GameDataUtil
     /// </summary>
     public static int GetLv()
     {
-        // The literal 1 matches DEFAULT_LV; change both together.
-        return PlayerPrefs.GetInt(KEY_LEVEL, 1);
+        return PlayerPrefs.GetInt(KEY_LEVEL, DEFAULT_LV);
     }
 
     /// <summary>
@@ -31,8 +30,7 @@ public class GameDataUtil
     /// </summary>
     public static int GetXP()
     {
-        // The literal 0 matches DEFAULT_XP; change both together.
-        return PlayerPrefs.GetInt(KEY_XP, 0);
+        return PlayerPrefs.GetInt(KEY_XP, DEFAULT_XP);
     }
 
     /// <summary>

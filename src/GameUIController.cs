@@ -141,7 +141,7 @@ public class GameUIController : MonoBehaviour {
 
     private void OnClickPayTables(){
         if(payTablePopPrefab){
-            var popup = (PayTablePopUp)Instantiate(payTablePopPrefab);
+            var popup = Instantiate(payTablePopPrefab);
             popup.transform.SetParent(popCanvas.transform);
             popup.transform.localScale = Vector3.one;
             popup.transform.localPosition = Vector3.zero;
@@ -339,7 +339,7 @@ public class GameUIController : MonoBehaviour {
             lv += 1;
             PlayerPrefs.SetInt("level", lv);
             PlayerPrefs.Save();
-            var popup = (LevelUpPopUp)Instantiate(levelUpPopPrefab);
+            var popup = Instantiate(levelUpPopPrefab);
             popup.transform.SetParent(popCanvas.transform);
             popup.transform.localScale = Vector3.one;
             popup.transform.localPosition = Vector3.zero;
@@ -372,7 +372,7 @@ public class GameUIController : MonoBehaviour {
 
         if (GameUtil.Instance.freeSpin > 0)
         {
-            var popup = (FreeSpinPopUp)Instantiate(freeSpinPopPrefab);
+            var popup = Instantiate(freeSpinPopPrefab);
             popup.transform.SetParent(popCanvas.transform);
             popup.transform.localScale = Vector3.one;
             popup.transform.localPosition = Vector3.zero;
@@ -407,7 +407,7 @@ public class GameUIController : MonoBehaviour {
     {
         SetTouchEnable(false);
         autoSpinTopBar.DOKill();
-        autoSpinTopBar.DOAnchorPosY(380, 0.5f).SetEase(Ease.OutCubic).SetEase(Ease.OutCubic);
+        autoSpinTopBar.DOAnchorPosY(380, 0.5f).SetEase(Ease.OutCubic);
 
         StartCoroutine(baseGame.AutoSpin(0.5f));
     }

@@ -28,7 +28,7 @@ public class NetPoint : MonoBehaviour
         StartCoroutine(checkInternetConnection((isConnected) =>
         {
             // handle connection status here
-            status = isConnected == true ? NetworkStatus.Available : NetworkStatus.NotAvailable;
+            status = isConnected ? NetworkStatus.Available : NetworkStatus.NotAvailable;
         }));
     }
 }

@@ -136,13 +136,14 @@ public class Row3Game : BaseGame
     /// </summary>
     protected virtual void CheckOneLine(int lineIndex, List<int> positions, PayTables.PayTableVal payVal)
     {
-        int i = _result[0].resultArray[positions[0]];
-        int j = _result[1].resultArray[positions[1]];
-        int k = _result[2].resultArray[positions[2]];
-        int l = _result[3].resultArray[positions[3]];
-        int m = _result[4].resultArray[positions[4]];
-
-        int[] vals = new int[] { i, j, k, l, m };
+        int[] vals = new int[]
+        {
+            _result[0].resultArray[positions[0]],
+            _result[1].resultArray[positions[1]],
+            _result[2].resultArray[positions[2]],
+            _result[3].resultArray[positions[3]],
+            _result[4].resultArray[positions[4]]
+        };
         int consultKey = -1;
         for (int n = 0; n < 5; n++)
         {
@@ -183,8 +184,7 @@ public class Row3Game : BaseGame
 
         // Every paytable symbol is tried, but count stays 0 for any key other than consultKey, so
         // at most one symbol pays per line.
-        Dictionary<int, Dictionary<int, int>>.KeyCollection keys = payVal.pay.Keys;
-        foreach (int key in keys)
+        foreach (int key in payVal.pay.Keys)
         {
             int count = 0, money = 0;
 
